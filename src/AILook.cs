@@ -47,15 +47,14 @@ public class AILook : MonoBehaviour
         else
         {
 
-            // MinDist restarts for each tag, so a later tag's nearest object replaces an earlier
-            // pick even if it is farther away. The weapon index is rerolled on every closer
-            // candidate.
+            // MinDist spans all tags, so the nearest object of any tag becomes the target. The
+            // weapon index is rerolled on every closer candidate.
+            float MinDist = int.MaxValue;
             for (int i = 0; i < TargetTag.Length; i++)
             {
                 if (GameObject.FindGameObjectsWithTag(TargetTag[i]).Length > 0)
                 {
                     GameObject[] AiObjArray = GameObject.FindGameObjectsWithTag(TargetTag[i]);
-                    float MinDist = int.MaxValue;
 
                     for (int j = 0; j < AiObjArray.Length; j++)
                     {
