@@ -72,7 +72,7 @@ public static class Program
                     + string.Concat(o.components.Select(c => c switch
                     {
                         Text t => $", text \"{t.text}\" {t.color}",
-                        Image i => $", image {i.sprite?.name} fill {i.fillAmount:0.00}",
+                        Image i => $", image {i.sprite?.name ?? "none"} fill {i.fillAmount:0.00}",
                         Button b => $", interactable {b.interactable}",
                         Animator a => ", animator" + string.Concat(a.parameters.Select(p => $" {p.Key}={p.Value}")),
                         AudioSource s => $", sound {(s.enabled ? "enabled" : "disabled")} {(s.isPlaying ? "playing" : "stopped")}",
