@@ -14,29 +14,29 @@ public class BasicController : MonoBehaviour
         // speed follows frame rate. A adds x, D subtracts x, Q raises and E lowers.
         if (Input.GetKey(KeyCode.W))
         {
-            transform.position += new Vector3(0.0f, 0.0f, 1.0f);
+            transform.position += Vector3.forward;
         }
 
         if (Input.GetKey(KeyCode.A))
         {
-            transform.position += new Vector3(1.0f, 0.0f, 0.0f);
+            transform.position += Vector3.right;
         }
         if (Input.GetKey(KeyCode.S))
         {
-            transform.position += new Vector3(0.0f, 0.0f, -1.0f);
+            transform.position += Vector3.back;
         }
         if (Input.GetKey(KeyCode.D))
         {
-            transform.position += new Vector3(-1.0f, 0.0f, 0.0f);
+            transform.position += Vector3.left;
         }
 
         if (Input.GetKey(KeyCode.Q))
         {
-            transform.position += new Vector3(0.0f, 1.0f, 0.0f);
+            transform.position += Vector3.up;
         }
         if (Input.GetKey(KeyCode.E))
         {
-            transform.position += new Vector3(0.0f, -1.0f, 0.0f);
+            transform.position += Vector3.down;
         }
 
     }

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static implicit operator NV(Vector3 v) => new(v.x, v.y, v.z);
 
         public static readonly Vector3 zero = default, up = new(0, 1, 0), down = new(0, -1, 0),
-            right = new(1, 0, 0), left = new(-1, 0, 0), forward = new(0, 0, 1);
+            right = new(1, 0, 0), left = new(-1, 0, 0), forward = new(0, 0, 1), back = new(0, 0, -1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => (NV)a + (NV)b;
         public static Vector3 operator -(Vector3 a, Vector3 b) => (NV)a - (NV)b;
         public static Vector3 operator -(Vector3 a) => -(NV)a;
