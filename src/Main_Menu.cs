@@ -112,7 +112,7 @@ public class Main_Menu : MonoBehaviour
             MainMenuPanel.SetActive(false);
             ShopPanel.SetActive(true);
             buttonSound.Play();
-            heliSound.GetComponent<AudioSource>().enabled = true;
+            heliSound.enabled = true;
 
             AdsManager.Instance.ShowBannerAtTopRight();
             AdsManager.Instance.Nativealargedestroy();
