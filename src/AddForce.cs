@@ -10,13 +10,6 @@ public class AddForce : MonoBehaviour
     public bool RandomTurque;
 
 
-
-    public AddForce()
-
-    {
-
-    }
-
     /// <summary>
     /// Force and torque are applied once at Start. Without a Rigidbody nothing happens.
     /// </summary>
