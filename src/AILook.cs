@@ -30,9 +30,9 @@ public class AILook : MonoBehaviour
 
             // The dot product of unit vectors is the cosine of the angle between them. Above 0.9
             // means within about 26 degrees of forward.
-            float Angle = Vector3.Dot(VectorTarget, transform.forward);
+            float CosAngle = Vector3.Dot(VectorTarget, transform.forward);
 
-            if (Angle > 0.9f && weapon)
+            if (CosAngle > 0.9f && weapon)
             {
                 weapon.LaunchWeapon(indexWeapon);               
             }
