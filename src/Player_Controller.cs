@@ -69,22 +69,22 @@ public class Player_Controller : MonoBehaviour {
 		} else
 		{
 			prevEulerAngels = this.transform.eulerAngles;
-			Vector3 v = -Input.gyro.rotationRateUnbiased;
+			Vector3 invertedRate = -Input.gyro.rotationRateUnbiased;
 
 			// Pitch follows the negated gyro rate and yaw the raw rate, and roll is held at 0. For
 			// example, 0.5 rad/s over a 0.02 s step turns by about 0.57 degrees.
-			Vector3 EulerAngels = prevEulerAngels + v * Time.deltaTime  * Mathf.Rad2Deg;
+			Vector3 EulerAngels = prevEulerAngels + invertedRate * Time.deltaTime  * Mathf.Rad2Deg;
 			EulerAngels.z = 0f;
 			EulerAngels.y = 0f;
 
 
-			Vector3 v1 = Input.gyro.rotationRateUnbiased;
+			Vector3 rate = Input.gyro.rotationRateUnbiased;
 
-			Vector3 EulerAngelRotation = prevEulerAngels + v1 * Time.deltaTime  * Mathf.Rad2Deg;
+			Vector3 EulerAngelRotation = prevEulerAngels + rate * Time.deltaTime  * Mathf.Rad2Deg;
 			EulerAngelRotation.z = 0f;
 			EulerAngelRotation.x = 0f;
 			this.transform.eulerAngles = new Vector3 (EulerAngels.x, EulerAngelRotation.y, 0);
-			Game_Manager.instance.direction.text = v.ToString();
+			Game_Manager.instance.direction.text = invertedRate.ToString();
 		}
 		CalculateAltitude ();
 	}
