@@ -45,7 +45,7 @@ public class Main_Menu : MonoBehaviour
     {
         print(PlayerPrefs.GetInt("levels"));
         CurrentReward = 0;
-        SoundOnOff = true;
+        SoundOnOff = !AudioListener.pause;
         HeliModelIndex = 0;
         if (PlayerPrefs.GetInt("Control") == 0)
         {

@@ -8,7 +8,9 @@ public class SearchLight : MonoBehaviour {
 	
 	void Update () {
 		// Searches for an object tagged Enemy again every frame.
-		transform.LookAt (GameObject.FindGameObjectWithTag("Enemy").transform);
+		GameObject enemy = GameObject.FindGameObjectWithTag("Enemy");
+		if (enemy != null)
+			transform.LookAt (enemy.transform);
 
 	}
 }

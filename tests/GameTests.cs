@@ -121,5 +121,8 @@ public class GameTests
     public void SearchLightFacesTheEnemy()
     {
         Assert.Contains("SearchLight: active, position (0.0, 30.0, 0.0), rotation (18.4, 0.0, 0.0)", Level("wait 0.1", "show SearchLight"));
+        GameObject.Destroy(Find("Enemy"));
+        Engine.Step();
+        Assert.DoesNotContain("Exception", Session.Output.ToString());
     }
 }

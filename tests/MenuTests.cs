@@ -58,7 +58,8 @@ public class MenuTests
     [Fact]
     public void SoundButtonPausesAllAudio()
     {
-        Session.InOrder(Session.Play("wait 0.1", "show SoundButton", "click buttonsarg SoundOnOff", "show SoundButton"), "SoundOn", "SoundOff");
+        Session.InOrder(Session.Play("wait 0.1", "show SoundButton", "click buttonsarg SoundOnOff", "show SoundButton",
+            "click levelSelection 1", "wait 2.1", "click BackToLevelSelection", "wait 0.1", "show SoundButton"), "SoundOn", "SoundOff", "scene 0", "SoundOff");
         Assert.True(AudioListener.pause);
     }
 
